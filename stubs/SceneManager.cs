@@ -11,7 +11,7 @@ namespace UnityEngine.SceneManagement {
 
 	public static class SceneManager {
 		public static Scene activeScene;
-		public static Action<string> onLoad;
+		public static Action<string> onLoad { get; set; }
 
 		public static Scene GetActiveScene() { return activeScene; }
 

@@ -85,12 +85,12 @@ namespace UnityEngine {
 			var waiting=routines;
 			routines=new List<(IEnumerator, float)>();
 			foreach(var r in waiting)
-				if(r.wait-Time.deltaTime>0) routines.Add((r.routine, r.wait-Time.deltaTime));
+				if(r.wait-Time.deltaTime>Time.epsilon) routines.Add((r.routine, r.wait-Time.deltaTime));
 				else StartCoroutine(r.routine);
 			for(int i=0; i<invokes.Count; i++) {
 				var invoke=invokes[i];
 				invoke.wait-=Time.deltaTime;
-				bool due=invoke.wait<=0;
+				bool due=invoke.wait<=Time.epsilon;
 				if(due) invoke.wait+=invoke.rate;
 				invokes[i]=invoke;
 				if(due) Call(invoke.method);
@@ -124,6 +124,8 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
+		// Timers end within this of their time, as a sum of frames is not exact.
+		internal const float epsilon=1e-5f;
 		public static float deltaTime;
 		public static float timeScale=1;
 		public static float timeSinceLevelLoad;
@@ -248,7 +250,10 @@ namespace UnityEngine {
 		public Vector3 centerOfMass;
 	}
 
-	public struct SoftJointLimit { public float limit; }
+	public struct SoftJointLimit {
+		public float limit;
+		public override string ToString() { return "limit "+limit; }
+	}
 
 	public class CharacterJoint : Component {
 		public Rigidbody connectedBody;
@@ -287,7 +292,7 @@ namespace UnityEngine {
 		}
 
 		internal override void Tick() {
-			if(playing==null||(time+=Time.deltaTime)<playing.length) return;
+			if(playing==null||(time+=Time.deltaTime)<playing.length-Time.epsilon) return;
 			AnimationClip ended=playing;
 			playing=null;
 			if(ended.functionName!=null) gameObject.SendMessage(ended.functionName);

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine), not the engine: only what the game's scripts and the example
-// host call. Engine.Run is the frame loop the host drives; there is no rendering and no physics simulation,
-// a collider is a disc of its radius facing the ray, and an animation clip only runs out and sends its event.
+// Stand-in for the Unity engine (UnityEngine): only what the game's scripts and the example host call. Engine.Run
+// is the frame loop; nothing is drawn or simulated: a collider is a disc facing the ray, a clip runs out and sends its event.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -67,7 +66,7 @@ namespace UnityEngine {
 		List<(IEnumerator routine, float wait)> routines=new List<(IEnumerator, float)>();
 		List<(string method, float wait, float rate)> invokes=new List<(string, float, float)>();
 
-		// A message: the public method of that name, if the script has one; an IEnumerator it returns runs as a coroutine.
+		// A message: a returned IEnumerator runs as a coroutine.
 		internal void Call(string methodName, object value=null) {
 			MethodInfo method=GetType().GetMethod(methodName);
 			if(method==null) return;
@@ -124,7 +123,7 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		// Timers end within this of their time, as a sum of frames is not exact.
+		// A sum of frames is not exact.
 		internal const float epsilon=1e-5f;
 		public static float deltaTime;
 		public static float timeScale=1;
@@ -136,7 +135,7 @@ namespace UnityEngine {
 		public Vector3 localPosition;
 		public Quaternion localRotation=Quaternion.identity;
 
-		// Setting the parent keeps the world position and rotation, as the engine does.
+		// Keeps the world position and rotation.
 		public Transform parent {
 			get { return parentTransform; }
 			set { var p=position; var r=rotation; parentTransform=value; position=p; rotation=r; }
@@ -206,7 +205,7 @@ namespace UnityEngine {
 	public struct Touch { public Vector2 position; }
 
 	public static class Input {
-		// Set by the host: the fingers on the screen.
+		// Set by the host.
 		public static Touch[] touches=new Touch[0];
 	}
 
@@ -315,7 +314,7 @@ namespace UnityEngine {
 		// Reads Resources/PATH.* beside the program.
 		public static Object Load(string path) {
 			string file=Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), path+".*").FirstOrDefault();
-			return file==null?null:new TextAsset { name=path, text=File.ReadAllText(file) };
+			return file==null?null:new TextAsset { text=File.ReadAllText(file) };
 		}
 	}
 }

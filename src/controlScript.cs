@@ -138,11 +138,16 @@ public class controlScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Zero wait toggles the time scale back to 1 at once, before the panel animates down.
+	/// Zero wait toggles the time scale back to 1 at once, before the panel animates down; a pause
+	/// still pending is cancelled instead, as time was not frozen yet.
 	/// </summary>
 	public virtual void pauseResumeBtn() {
 		AudioListener.pause=false;
-		StartCoroutine(waitTime(0,false,false));
+		if(isPause) {
+			StopAllCoroutines();
+			isPause=false;
+		} else
+			StartCoroutine(waitTime(0,false,false));
 		hudHolder.GetComponent<Animation>().Play("pauseDownAnimation");
 		foreach (GameObject btn in controlBtns) {
 			btn.GetComponent<Button>().interactable=true;

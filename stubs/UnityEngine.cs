@@ -78,6 +78,8 @@ namespace UnityEngine {
 			if(routine.MoveNext()) routines.Add((routine, (routine.Current as WaitForSeconds)?.seconds??0));
 		}
 
+		public void StopAllCoroutines() { routines.Clear(); }
+
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add((methodName, time, repeatRate)); }
 
 		internal override void Tick() {

@@ -196,8 +196,8 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void PauseFreezesAfterTheClipAndResumeUndoesItButAPauseWhileOnePendsIsDropped() {
-		Do("run 0.1", "click pauseBtn");
+	public void PauseFreezesAfterTheClipAndResumeUndoesItEvenWhileThePauseStillPends() {
+		Do("run 0.1", "click pauseBtn", "click pauseBtn");
 		Assert.True(AudioListener.pause && ButtonsOn(false));
 		Do("run 0.5");
 		Assert.Equal(0, Time.timeScale);
@@ -205,10 +205,8 @@ public class GameTests {
 		Assert.False(AudioListener.pause);
 		Assert.True(ButtonsOn(true));
 		Assert.Equal(1, Time.timeScale);
-		Do("click pauseBtn", "click pauseResumeBtn", "run 0.1");
+		Do("click pauseBtn", "click pauseResumeBtn", "run 1");
 		Assert.Equal(1, Time.timeScale);
-		Do("run 0.5");
-		Assert.Equal(0, Time.timeScale);
 	}
 
 	[Fact]

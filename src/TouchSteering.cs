@@ -34,16 +34,14 @@ public class TouchSteering : MonoBehaviour {
 	public virtual void Start() {
 		myTransform=transform;
 		// Polls at about 30 Hz (0.0333 s) rather than every frame.
-		InvokeRepeating("RotateWheelIfTouched",0.1f,0.033333335f);
+		InvokeRepeating("RotateWheelIfTouched",0.1f,1.0f/30);
 	}
 	
 	public virtual void RotateWheelIfTouched() {
 		var hit= new RaycastHit();
-		var availableTouch= new Touch();
-		TouchInfos isTouched=isGameObjectTouched(name);
-		if(isTouched.isTouched) {
-			hit=isTouched.hitInfo;
-			availableTouch=isTouched.touchInfo;
+		TouchInfos touchInfos=isGameObjectTouched(name);
+		if(touchInfos.isTouched) {
+			hit=touchInfos.hitInfo;
 			// Touches within 0.02 units of the centre are ignored, since the angle there is
 			// unstable.
 			if(Vector3.Distance(hit.point,myTransform.position)>0.02f) {
@@ -85,15 +83,14 @@ public class TouchSteering : MonoBehaviour {
 	}
 	
 	public virtual TouchInfos isGameObjectTouched(string objName) {
-		Touch[] touchArray = Input.touches;
-		foreach (Touch touch in touchArray) {
+		foreach (Touch touch in Input.touches) {
 			Vector2 pos = touch.position;
 			var ray=camToUse.ScreenPointToRay(pos);
 			var hit= new RaycastHit();
-			if((Physics.Raycast(ray,out hit))) {
+			if(Physics.Raycast(ray,out hit)) {
 				// Only a touch whose raycast first hits an object with this exact name counts; the
 				// first matching touch wins.
-				if((hit.collider).gameObject.name==objName) {
+				if(hit.collider.gameObject.name==objName) {
 					return new TouchInfos(true,hit,touch);
 				}
 			}
@@ -105,7 +102,7 @@ public class TouchSteering : MonoBehaviour {
 		foreach (Touch touch in Input.touches) {
 			var ray=camToUse.ScreenPointToRay(position);
 			var hit= new RaycastHit();
-			if((Physics.Raycast(ray,out hit))) {
+			if(Physics.Raycast(ray,out hit)) {
 				
 				return true;
 			}

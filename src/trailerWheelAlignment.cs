@@ -9,7 +9,7 @@ public WheelCollider CorrespondingCollider;
 	public virtual void Start() {
 		// Wheels on these named colliders are mirrored by a 180 degree roll so their models face
 		// outward.
-		if((CorrespondingCollider).name=="FlCT"||(CorrespondingCollider).name=="RlCT"||(CorrespondingCollider).name=="Rl2CT")
+		if(CorrespondingCollider.name=="FlCT"||CorrespondingCollider.name=="RlCT"||CorrespondingCollider.name=="Rl2CT")
 			wheelRotation=180;
 		else
 			wheelRotation=0;

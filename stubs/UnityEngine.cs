@@ -201,9 +201,6 @@ namespace UnityEngine {
 		public static float Clamp(float value, float min, float max) { return Math.Clamp(value, min, max); }
 	}
 
-	// Named only by an alias in Parkingspace.
-	public static class Random { }
-
 	public struct Touch { public Vector2 position; }
 
 	public static class Input {

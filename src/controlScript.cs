@@ -15,7 +15,7 @@ public class controlScript : MonoBehaviour {
 
 	public GameObject hudHolder;
 	private bool reverse=false;
-	private bool isPause=false;
+	private bool isWaiting=false;
 	private Image transmissionControl;
 	private Sprite forwardControl;
 	public Sprite reverseControl;
@@ -143,9 +143,9 @@ public class controlScript : MonoBehaviour {
 	/// </summary>
 	public virtual void pauseResumeBtn() {
 		AudioListener.pause=false;
-		if(isPause) {
+		if(isWaiting) {
 			StopAllCoroutines();
-			isPause=false;
+			isWaiting=false;
 		} else
 			StartCoroutine(waitTime(0,false,false));
 		hudHolder.GetComponent<Animation>().Play("pauseDownAnimation");
@@ -188,13 +188,13 @@ public class controlScript : MonoBehaviour {
 
 			// Best time is stored as whole seconds; 0 means no record yet, so a finish under one
 			// second (0) is never kept as a record.
-			float shortestTime=Time.timeSinceLevelLoad;
+			float finishTime=Time.timeSinceLevelLoad;
 			if(PlayerPrefs.GetInt(SceneManager.GetActiveScene().name+"_time",0)==0)
-				PlayerPrefs.SetInt(SceneManager.GetActiveScene().name+"_time",(int)shortestTime);
+				PlayerPrefs.SetInt(SceneManager.GetActiveScene().name+"_time",(int)finishTime);
 			// Compares the stored int against the unrounded float, e.g. stored 42 versus 41.7
 			// replaces it with 41.
-			if(PlayerPrefs.GetInt(SceneManager.GetActiveScene().name+"_time",0)>shortestTime)
-				PlayerPrefs.SetInt(SceneManager.GetActiveScene().name+"_time",(int)shortestTime);
+			if(PlayerPrefs.GetInt(SceneManager.GetActiveScene().name+"_time",0)>finishTime)
+				PlayerPrefs.SetInt(SceneManager.GetActiveScene().name+"_time",(int)finishTime);
 
 			timeText.text="Best Time: "+PlayerPrefs.GetInt(SceneManager.GetActiveScene().name+"_time")+" sec";
 
@@ -249,12 +249,12 @@ public class controlScript : MonoBehaviour {
 
 
 	/// <summary>
-	/// Toggles Time.timeScale after the wait; the isPause guard drops calls that arrive while one
+	/// Toggles Time.timeScale after the wait; the isWaiting guard drops calls that arrive while one
 	/// is pending, so a second toggle is skipped rather than queued.
 	/// </summary>
 	private IEnumerator waitTime(float time,bool failed,bool finished) {
-		if(isPause==false) {
-			isPause=true;
+		if(isWaiting==false) {
+			isWaiting=true;
 			yield return new WaitForSeconds(time);
 			
 			if(Time.timeScale==0) {
@@ -288,7 +288,7 @@ public class controlScript : MonoBehaviour {
 			
 			
 			
-			isPause=false;
+			isWaiting=false;
 		}
 		
 		
